@@ -1,0 +1,28 @@
+using System;
+using System.Web;
+using System.Web.Mail;
+
+	public class fgWeb{
+	// provides some check against url hacking: a request without a usable referrer is treated as suspicious
+        public static Boolean IsUrlHacking(HttpRequest urlReferrer)
+        {
+            // Stays empty without a referrer, so such requests count as hacking.
+            string thisPage="";
+            if (urlReferrer.UrlReferrer != null)
+            {
+                // Last segment of "/a/b.aspx" is "b.aspx"; a trailing slash yields "a/", so not
+                // empty.
+                thisPage = urlReferrer.UrlReferrer.Segments[urlReferrer.UrlReferrer.Segments.Length - 1];
+            };
+
+            if (string.IsNullOrEmpty(thisPage))
+            {
+                return true;
+            };
+
+            return false;
+
+
+        }
+
+	}
