@@ -775,11 +775,12 @@ namespace  Nsfg_helpers
                     js.AppendLine("     });");
                 }
                 // Text boxes and labels are read immediately when the script runs; selectedText
-                // duplicates the value.
+                // duplicates the value. A label renders a span, read with text().
                 if (GetValueFromControlType == ControlType.TextBox || GetValueFromControlType == ControlType.Label)
                 {
-                    js.AppendLine("     o.selectedValue = $('#" + GetValueFromControlName + "').val();");
-                    js.AppendLine("     o.selectedText = $('#" + GetValueFromControlName + "').val();");
+                    string read = GetValueFromControlType == ControlType.Label ? "').text();" : "').val();";
+                    js.AppendLine("     o.selectedValue = $('#" + GetValueFromControlName + read);
+                    js.AppendLine("     o.selectedText = $('#" + GetValueFromControlName + read);
 
                     // el dictionary
                     if (m_DictionaryKeyList.Count > 0)
