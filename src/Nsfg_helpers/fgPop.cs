@@ -413,9 +413,7 @@ namespace  Nsfg_helpers
                 {
                     throw new Exception("Properties: PercentWidth or PercentHeight are in comflict with Width or Height ! Author:Talrevik");
                 }
-                // Explicit positions cannot be combined with Center. ResetAllProperties sets
-                // Center to true, so after the first build Top or Left require Center to be turned
-                // off again.
+                // Explicit positions cannot be combined with Center.
                 if ((Top > 0 || Left > 0) && (Center == true))
                 {
                     throw new Exception("Properties: Top or Left are in comflict with Center property! Author:Talrevik");
@@ -1122,7 +1120,7 @@ namespace  Nsfg_helpers
             m_Status = false;
             m_Top = 0;
             m_Left = 0;
-            m_Center = true;
+            m_Center = false;
             m_Maximize = false;
             m_Minimize = false;
             m_Width = 0;
