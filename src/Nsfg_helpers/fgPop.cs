@@ -814,7 +814,7 @@ namespace  Nsfg_helpers
 
                 if (AlertCompiledScript)
                 {
-                    js.AppendLine("     alert(pop);");
+                    js.AppendLine("     alert('" + HttpUtility.JavaScriptStringEncode(js.ToString()) + "');");
                 }
 
                 if (JQDocReady)
