@@ -14,7 +14,7 @@
         {
             pop.ControlToValorize = txtText.ClientID;
         }
-        ScriptManager.RegisterStartupScript(this, GetType(), pop.jsKey(), pop.JsAlert(Server.UrlEncode(txtMessage.Text), pageType), false);
+        ScriptManager.RegisterStartupScript(this, GetType(), pop.jsKey(), pop.JsAlert(txtMessage.Text, pageType), false);
     }
 
     protected void btnAlert_Click(object sender, EventArgs e) { Alert(fgPop.PopPageType.BaseAlert); }

@@ -891,10 +891,9 @@ namespace  Nsfg_helpers
                 }
 
                 JQDocReady = true;
-                // The message goes into the query string unescaped; only the later JavaScript
-                // string encoding is applied, so characters such as '&' or '=' change how the
-                // query string is split.
-                QueryString = "?message=" + message;
+                // The message is URL-encoded, so characters such as '&' or '=' reach the page as
+                // they are.
+                QueryString = "?message=" + HttpUtility.UrlEncode(message);
                 // Alerts always use a 50% by 40% window of the calling page, with raised edge.
                 PercentWidth = 50;
                 PercentHeight = 40;
