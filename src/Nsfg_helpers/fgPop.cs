@@ -1167,10 +1167,9 @@ namespace  Nsfg_helpers
             js.AppendLine("</script>");
 
             string jsFromStringBuilder = js.ToString();
-            // All three clipboard methods register under the same fixed key "key" with the page
-            // type, so within one request only the first of them that registers is emitted; later
-            // ones with the same key are dropped by ScriptManager.
-            ScriptManager.RegisterStartupScript(page, page.GetType(), "key", jsFromStringBuilder, false);
+            // Each script registers under a key of its own, so several clipboard calls in one
+            // request are all emitted.
+            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), jsFromStringBuilder, false);
         }
 
         /// <summary>
@@ -1188,7 +1187,7 @@ namespace  Nsfg_helpers
             js.AppendLine("     });");
             js.AppendLine("</script>");
             string jsFromStringBuilder = js.ToString();
-            ScriptManager.RegisterStartupScript(page, page.GetType(), "key", jsFromStringBuilder, false);
+            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), jsFromStringBuilder, false);
         }
 
         /// <summary>
@@ -1204,7 +1203,7 @@ namespace  Nsfg_helpers
             js.AppendLine("</script>");
 
             string jsFromStringBuilder = js.ToString();
-            ScriptManager.RegisterStartupScript(page, page.GetType(), "key", jsFromStringBuilder, false);
+            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), jsFromStringBuilder, false);
         }
     }
 }
