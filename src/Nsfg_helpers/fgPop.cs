@@ -37,7 +37,7 @@ namespace  Nsfg_helpers
                 }
                 else
                 {
-                    m_FunctionName = value.ToString() + "()";
+                    m_FunctionName = value + "()";
                 }
             }
         }
@@ -96,7 +96,7 @@ namespace  Nsfg_helpers
                     string[] arr;
                     // A null value throws here and is swallowed, so the previous query string is
                     // kept.
-                    if (value.ToString().StartsWith("?"))
+                    if (value.StartsWith("?"))
                     {
                         m_QueryString = value;
                     }
@@ -572,7 +572,7 @@ namespace  Nsfg_helpers
                     // 360px.
                     showmodal += "dialogHeight:' + percentH + 'px;dialogwidth:' + percentW + 'px";
                 }
-                jsb.AppendLine("     var pop = '" + showmodal.ToString() + "';");
+                jsb.AppendLine("     var pop = '" + showmodal + "';");
                 if (AlertCompiledScript)
                 {
                     jsb.AppendLine("     alert(pop);");
@@ -664,7 +664,7 @@ namespace  Nsfg_helpers
                 {
                     // A new Guid is used as the registration key, so repeated calls on one page
                     // each register their own script instead of replacing the earlier one.
-                    ScriptManager.RegisterStartupScript(page, page.GetType(), Guid.NewGuid().ToString(), jsoutput.ToString(), false);
+                    ScriptManager.RegisterStartupScript(page, page.GetType(), Guid.NewGuid().ToString(), jsoutput, false);
                 }
                 #endregion
                 return jsoutput;
@@ -847,7 +847,7 @@ namespace  Nsfg_helpers
 
                 if (page != null)
                 {
-                    ScriptManager.RegisterStartupScript(page, page.GetType(), Guid.NewGuid().ToString(), jsoutput.ToString(), false);
+                    ScriptManager.RegisterStartupScript(page, page.GetType(), Guid.NewGuid().ToString(), jsoutput, false);
                 }
                 #endregion
                 return jsoutput;
@@ -1019,7 +1019,7 @@ namespace  Nsfg_helpers
                 {
                     showmodal += "dialogHeight:' + percentH + 'px;dialogwidth:' + percentW + 'px";
                 }
-                jsb.AppendLine("     var pop = '" + showmodal.ToString() + "';");
+                jsb.AppendLine("     var pop = '" + showmodal + "';");
                 if (AlertCompiledScript)
                 {
                     jsb.AppendLine("     alert(pop);");
@@ -1166,10 +1166,9 @@ namespace  Nsfg_helpers
             js.AppendLine("     });");
             js.AppendLine("</script>");
 
-            string jsFromStringBuilder = js.ToString();
             // Each script registers under a key of its own, so several clipboard calls in one
             // request are all emitted.
-            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), jsFromStringBuilder, false);
+            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), js.ToString(), false);
         }
 
         /// <summary>
@@ -1186,8 +1185,7 @@ namespace  Nsfg_helpers
             js.AppendLine("         $('#" + controlToValorize + "').val(clip);");
             js.AppendLine("     });");
             js.AppendLine("</script>");
-            string jsFromStringBuilder = js.ToString();
-            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), jsFromStringBuilder, false);
+            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), js.ToString(), false);
         }
 
         /// <summary>
@@ -1202,8 +1200,7 @@ namespace  Nsfg_helpers
             js.AppendLine("     });");
             js.AppendLine("</script>");
 
-            string jsFromStringBuilder = js.ToString();
-            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), jsFromStringBuilder, false);
+            ScriptManager.RegisterStartupScript(page, page.GetType(), jsKey(), js.ToString(), false);
         }
     }
 }
