@@ -4,18 +4,18 @@ using System.Web.Mail;
 
 	public class fgWeb{
 	// provides some check against url hacking: a request without a usable referrer is treated as suspicious
-        public static Boolean IsUrlHacking(HttpRequest urlReferrer)
+        public static Boolean IsUrlHacking(HttpRequest request)
         {
             // Stays empty without a referrer, so such requests count as hacking.
-            string thisPage="";
-            if (urlReferrer.UrlReferrer != null)
+            string pagenameReferrer="";
+            if (request.UrlReferrer != null)
             {
                 // Last segment of "/a/b.aspx" is "b.aspx"; a trailing slash yields "a/", so not
                 // empty.
-                thisPage = urlReferrer.UrlReferrer.Segments[urlReferrer.UrlReferrer.Segments.Length - 1];
+                pagenameReferrer = request.UrlReferrer.Segments[request.UrlReferrer.Segments.Length - 1];
             };
 
-            if (string.IsNullOrEmpty(thisPage))
+            if (string.IsNullOrEmpty(pagenameReferrer))
             {
                 return true;
             };

@@ -5,13 +5,13 @@ namespace Nsfg_helpers
 {
     public class fgWeb
     {
-        public static bool IsUrlHacking(HttpRequest urlReferrer)
+        public static bool IsUrlHacking(HttpRequest request)
         {
             string pagenameReferrer = "";
 
-            if (urlReferrer.UrlReferrer != null)
+            if (request.UrlReferrer != null)
             {
-                pagenameReferrer = urlReferrer.UrlReferrer.Segments[urlReferrer.UrlReferrer.Segments.Length - 1];
+                pagenameReferrer = request.UrlReferrer.Segments[request.UrlReferrer.Segments.Length - 1];
             }
             
             if (String.IsNullOrEmpty(pagenameReferrer))
