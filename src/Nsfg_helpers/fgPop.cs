@@ -396,7 +396,7 @@ namespace  Nsfg_helpers
                 AlertReturnValue = GlobalAlertReturnValue && AlertReturnValue;
                 AlertCompiledScript = GlobalAlertCompiledScript && AlertCompiledScript;
 
-                #region Control Reagents Part 01
+                #region Control
                 // Width and Height must be given together; one without the other is rejected.
                 if ((Width > 0 && Height <= 0) || (Height > 0 && Width <= 0))
                 {
